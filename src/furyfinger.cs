@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class furyfinger : basePowerup {
+
+    void Activate()
+    {
+        GameObject.Find("DITO").SendMessage("getFurious");
+        pickedUp();
+        die();
+    }
+}
