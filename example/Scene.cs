@@ -24,6 +24,7 @@ public static class Scene
         cam.AddComponent<Camera>();
         effect = cam.AddComponent<CustomImageEffect>();
         effect.EffectMaterial = new Material();
+        cam.AddComponent<screenshake>();
 
         text = new GameObject("Text").AddComponent<Text>();
         red = new GameObject("health_red").AddComponent<RawImage>();

@@ -54,5 +54,13 @@ public class SoundManager : MonoBehaviour
     {
         int randomIndex = Random.Range(0, clips.Length);
         float randomPitch = Random.Range(lowPitchRange, highPitchRange);
+
+        AudioSource idle = System.Array.Find(efxSources, source => !source.isPlaying);
+        if (idle == null)
+            return;
+
+        idle.pitch = randomPitch;
+        idle.clip = clips[randomIndex];
+        idle.Play();
     }
 }
