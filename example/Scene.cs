@@ -68,7 +68,8 @@ public static class Scene
         zone.AddComponent<bulletTime>();
 
         Main main = new GameObject("MAIN").AddComponent<Main>();
-        main.enemies = new[] { Spider(), Slimo(), Gunno(), Eye(), Mini(), Crystalman(), Turret(), Boss(wave) };
+        main.enemies = new[] { Spider(), Slimo(), Gunner<gunno>("gunno"), Gunner<eye>("eye"), Mini(),
+            Laser<crystalman>("crystalman", 1), Laser<enemyLaser>("laserTurret", 0), Boss(wave) };
         main.powerups = Powerups();
 
         new GameObject("SoundManager").AddComponent<SoundManager>();
@@ -139,20 +140,10 @@ public static class Scene
         return e;
     }
 
-    static GameObject Gunno()
+    static GameObject Gunner<T>(string name) where T : MonoBehaviour, new()
     {
-        GameObject e = Enemy("gunno", 1);
-        gunno g = e.AddComponent<gunno>();
-        g.bullet = bullet;
-        g.shotSmoke = smoke;
-        g.shotSound = shot;
-        return e;
-    }
-
-    static GameObject Eye()
-    {
-        GameObject e = Enemy("eye", 1);
-        eye g = e.AddComponent<eye>();
+        GameObject e = Enemy(name, 1);
+        dynamic g = e.AddComponent<T>();
         g.bullet = bullet;
         g.shotSmoke = smoke;
         g.shotSound = shot;
@@ -166,21 +157,10 @@ public static class Scene
         return e;
     }
 
-    static GameObject Crystalman()
+    static GameObject Laser<T>(string name, float speed) where T : MonoBehaviour, new()
     {
-        GameObject e = Enemy("crystalman", 1);
-        crystalman c = e.AddComponent<crystalman>();
-        c._ray = ray;
-        c.raySpr = new Sprite();
-        c.rayaimSpr = new Sprite();
-        c.rayCol = new Color(1, 0, 0);
-        return e;
-    }
-
-    static GameObject Turret()
-    {
-        GameObject e = Enemy("laserTurret", 0);
-        enemyLaser l = e.AddComponent<enemyLaser>();
+        GameObject e = Enemy(name, speed);
+        dynamic l = e.AddComponent<T>();
         l._ray = ray;
         l.raySpr = new Sprite();
         l.rayaimSpr = new Sprite();
