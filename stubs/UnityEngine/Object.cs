@@ -105,6 +105,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
         public string tag = "Untagged";
+        // A prefab never runs and is neither found nor hit; Instantiate makes live copies of it.
         public bool prefab;
         internal bool kept;
         public bool activeSelf { get; private set; } = true;
