@@ -46,7 +46,8 @@ public class GameTests
     static void Pick(string name)
     {
         Spawn(name, 0, 0);
-        Do("wait 0.0167", "wait 0.0167");
+        Frame();
+        Frame();
     }
 
     static float Distance(GameObject g) => Vector2.Distance(g.transform.position, Scene.player.transform.position);

@@ -68,10 +68,10 @@ namespace UnityEngine
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance)
         {
             Vector2 line = direction.normalized * distance;
-            float length = Vector2.Dot(line, line);
+            float lengthSquared = Vector2.Dot(line, line);
             return Hits(Colliders().Where(c =>
             {
-                float t = length > 0 ? Mathf.Clamp01(Vector2.Dot(c.center - origin, line) / length) : 0;
+                float t = lengthSquared > 0 ? Mathf.Clamp01(Vector2.Dot(c.center - origin, line) / lengthSquared) : 0;
                 return c.Distance(origin + line * t) <= 0;
             }));
         }
