@@ -7,10 +7,14 @@ public class CustomImageEffect : MonoBehaviour
 
     private void OnRenderImage(RenderTexture src, RenderTexture dst)
     {
-        // With no material assigned, nothing is drawn to dst.
+        // With no material assigned, the image is copied to dst unchanged.
         if (EffectMaterial != null)
         {
             Graphics.Blit(src, dst, EffectMaterial);
+        }
+        else
+        {
+            Graphics.Blit(src, dst);
         }
     }
 }

@@ -31,6 +31,7 @@ public class enemyBasics : MonoBehaviour {
     public void switchMove() {
         walking=!walking;
         spr.walkin = walking;
+        if (!walking) rb.velocity = Vector2.zero;
     }
     void die() {
         Instantiate(blood, transform.position, Quaternion.identity);

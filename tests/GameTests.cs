@@ -126,6 +126,17 @@ public class GameTests
         GameObject later = Spawn("spider", 5, 0);
         Frame();
         Assert.Equal(Prefab("spider").GetComponent<enemyMove>().speed / 2, later.GetComponent<enemyMove>().speed);
+
+        later.GetComponent<enemyMove>().enabled = false;
+        enemyBasics basics = later.AddComponent<enemyBasics>();
+        basics.arrow = later.GetComponent<enemyMove>().arrow;
+        Frame();
+        basics.switchMove();
+        Frame();
+        basics.switchMove();
+        Vector3 stopped = later.transform.position;
+        Frame();
+        Assert.Equal(stopped, later.transform.position);
     }
 
     [Fact]
