@@ -20,7 +20,7 @@ public class bomb : basePowerup {
         }
         for (int i = 0; i < count; i++)
         {
-            Instantiate(explo, center + new Vector2(Mathf.Sin((float)i/(float)count * Mathf.PI * 2) * radius, Mathf.Cos((float)i / (float)count * Mathf.PI * 2) * radius), Quaternion.identity);
+            Instantiate(explo, center + new Vector2(Mathf.Sin((float)i / count * Mathf.PI * 2) * radius, Mathf.Cos((float)i / count * Mathf.PI * 2) * radius), Quaternion.identity);
         }
 
         Camera.main.SendMessage("setScreenshake", 0.5f);

@@ -49,7 +49,7 @@ public class enemyMove : MonoBehaviour {
 			// Fixed speed regardless of distance; normalizing zero at the player's position gives
 			// zero velocity.
 			rb.velocity = dirVel.normalized*speed;
-			spr.flip = rb.velocity.x < 0 ? true : false;
+			spr.flip = rb.velocity.x < 0;
 		}
 		else
 		{
