@@ -198,7 +198,7 @@ public class GameManager : MonoBehaviour
             healthbarGreen.rectTransform.localScale = new Vector3(green / 3f, 1, 1);
 
             text.rectTransform.anchoredPosition3D = Vector3.zero - Vector3.up * 25;
-            text.text = string.Empty + score;
+            text.text = score.ToString();
         }
         else if (isGameOver)
         {
