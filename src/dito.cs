@@ -225,8 +225,8 @@ public class dito : MonoBehaviour {
 
     void getHealth()
     {
-        // The cap of 6 matches GameManager.maxHealth and the two 3-point bars.
-        if (health >= 6)
+        // Capped at GameManager.maxHealth, which fills the two 3-point bars.
+        if (health >= GameManager.instance.maxHealth)
             return;
 
         health++;
