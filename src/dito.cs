@@ -11,7 +11,7 @@ public class dito : MonoBehaviour {
     float furiousDuration = 3;
     float acidDuration = 5;
 
-    CustomImageEffect cus;
+    CustomImageEffect imageEffect;
 
     public GameObject acidPuddle;
 
@@ -37,7 +37,7 @@ public class dito : MonoBehaviour {
 
     void Start()
     {
-        cus = Camera.main.GetComponent<CustomImageEffect>();
+        imageEffect = Camera.main.GetComponent<CustomImageEffect>();
 
         // A copy of the GameManager value. Both are written together in getDamaged and getHealth.
         health = GameManager.instance.health;
@@ -97,13 +97,13 @@ public class dito : MonoBehaviour {
         }
 
         // The screen effect flickers every frame for the first 0.3 s of the 1 s invincibility.
-        if (invincible > 0.7f && cus)
+        if (invincible > 0.7f && imageEffect)
         {
-            cus.enabled = !cus.enabled;
+            imageEffect.enabled = !imageEffect.enabled;
         }
-        else if (cus)
+        else if (imageEffect)
         {
-            cus.enabled = false;
+            imageEffect.enabled = false;
         }
 
         if (furious > 0)
