@@ -46,7 +46,7 @@ public class healthPack : basePowerup {
         Camera.main.SendMessage("setScreenshake", 0.5f);
         sender.SendMessage("getHealth");
 
-        // With the perk the pack heals twice. getHealth still caps health at 6.
+        // With the perk the pack heals twice. getHealth still caps health at maxHealth.
         if (GameObject.Find("DITO").GetComponent<dito>().pow_healther)
         {
             sender.SendMessage("getHealth");
